@@ -111,8 +111,8 @@ namespace Pomocne
 
         public DataSet CzytajExcel(string sKolumny = "")
         {
-            // An empty list means the mapping table decides the columns. A non-empty one goes into
-            // the SELECT unchanged.
+            // An empty list means the mapping table decides the columns; with no mapped column the
+            // table comes back empty. A non-empty one goes into the SELECT unchanged.
             if ( sKolumny.Length == 0 ){
 
                 sKolumny=BudujMapingSQL();
@@ -142,7 +142,7 @@ namespace Pomocne
                   
                     OleDbDataAdapter da = new OleDbDataAdapter(cmd);
 
-                    da.Fill(dtExcelData);
+                    if (sKolumny.Length > 0) da.Fill(dtExcelData);
                     dataSetExcel.Tables.Add(dtExcelData);
                 }
                 return dataSetExcel;
@@ -229,7 +229,7 @@ namespace Pomocne
         /// <summary>
         /// Emits "[Source] AS [Destination], " for each row whose Destination is neither "" nor
         /// "(brak)", then cuts the final ", ". Rows A→X, B→"", C→Y give "[A] AS [X], [C] AS [Y]".
-        /// With no mapped row the builder is empty and Remove throws ArgumentOutOfRangeException.
+        /// With no mapped row it returns "".
         /// </summary>
         private string BudujMapingSQL()
         {
@@ -242,7 +242,7 @@ namespace Pomocne
                 }  
             }
             //Usunięcie ostatniego znaku i przecinka z Mapingu żeby Excel zaczytał
-            sbMapingSQL.Remove(sbMapingSQL.Length - 2, 2);
+            if (sbMapingSQL.Length > 0) sbMapingSQL.Remove(sbMapingSQL.Length - 2, 2);
 
             return sbMapingSQL.ToString();
         }

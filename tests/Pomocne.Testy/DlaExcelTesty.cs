@@ -63,13 +63,16 @@ namespace Pomocne.Testy
         }
 
         [Fact]
-        public void CzytajExcel_BezZadnejZmapowanejKolumnyRzucaWyjatek()
+        public void CzytajExcel_BezZadnejZmapowanejKolumnyZwracaPustaTabele()
         {
             DlaExcel excel = Excel(Xlsx);
             excel.ZbudujTabeleMapingu();
             foreach (DataRow r in excel.TabelaMapingu.Rows) r["Destination"] = "";
 
-            Assert.Throws<ArgumentOutOfRangeException>(() => excel.CzytajExcel());
+            DataTable dt = Assert.Single(excel.CzytajExcel().Tables.Cast<DataTable>());
+            Assert.Equal("Towary$", dt.TableName);
+            Assert.Empty(dt.Columns);
+            Assert.Empty(dt.Rows);
         }
 
         [Fact]
