@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using System.Collections.Specialized;
 using System.IO;
 using System.Data.OleDb;
+using ExcelDataReader;
 
 using Telerik.WinControls.UI;
 //Ponieważ tabela za każdym razem jest tworzona od nowa, to trzeba ja statycznie zadeklarować, żeby przy ponownym
@@ -135,8 +136,8 @@ namespace Pomocne
                     // Czytamy ilość arkuszy i pierwszy arkusz w pliku excel
                     DataTable dtExcelData = new DataTable();
                     string[] asSheetName = GetSheetNames(cs);
-                    // Only the first sheet listed by the provider's table schema is read. An empty
-                    // schema makes this index throw.
+                    // Only the first sheet in the workbook's tab order is read. A workbook with no
+                    // sheet makes this index throw.
                     cmd.CommandText = "SELECT " + sKolumny + "  FROM [" + asSheetName[0] + "]";
                     dtExcelData.TableName = asSheetName[0];
                   
@@ -170,6 +171,15 @@ namespace Pomocne
                         i += 1;
                     }
                 }
+                // The provider lists sheets and named ranges by name; the workbook's tab order puts
+                // its first sheet first and leaves the ranges out.
+                List<string> lArkusze = new List<string>();
+                using (FileStream fs = new FileStream(sFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                using (IExcelDataReader reader = ExcelReaderFactory.CreateReader(fs))
+                {
+                    do { lArkusze.Add(reader.Name + "$"); } while (reader.NextResult());
+                }
+                sSheetNames = sSheetNames.Where(s => lArkusze.Contains(s.Trim('\''))).OrderBy(s => lArkusze.IndexOf(s.Trim('\''))).ToArray();
                 return sSheetNames;
             }     
            return null;

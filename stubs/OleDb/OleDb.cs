@@ -3,6 +3,7 @@
 // It holds only the members that DlaExcel calls and hands the file reading on to ExcelDataReader.
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using ExcelDataReader;
 
@@ -64,7 +65,8 @@ namespace System.Data.OleDb
         {
             DataTable tables = new DataTable("Tables");
             tables.Columns.Add("TABLE_NAME");
-            foreach (DataTable sheet in Workbook.Tables) tables.Rows.Add(sheet.TableName + "$");
+            // Like the providers, by name and not in the workbook's tab order.
+            foreach (DataTable sheet in Workbook.Tables.Cast<DataTable>().OrderBy(t => t.TableName, StringComparer.OrdinalIgnoreCase)) tables.Rows.Add(sheet.TableName + "$");
             return tables;
         }
     }
