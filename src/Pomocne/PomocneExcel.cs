@@ -186,7 +186,7 @@ namespace Pomocne
         }
 
         /// <summary>
-        /// Builds "Key=Value;" pairs. Any path containing ".xlsx" (case-sensitive) uses the ACE
+        /// Builds "Key=Value;" pairs. Any path containing ".xlsx" (in any case) uses the ACE
         /// provider; every other path, .xls included, uses Jet. PlikExcel must be set first,
         /// because Length is read on it.
         /// </summary>
@@ -199,7 +199,7 @@ namespace Pomocne
             if ( sFileName.Length >0) {
 
                 // Fill Dictionary
-                if (sFileName.Contains(".xlsx"))
+                if (sFileName.ToLowerInvariant().Contains(".xlsx"))
                 {
                     d["Provider"] = "Microsoft.ACE.OLEDB.12.0;";
                     d["Extended Properties"] = "Excel 12.0 XML";
