@@ -95,7 +95,7 @@ namespace Pomocne
                 // Matching ignores case and surrounding spaces, so sheet column "nazwa " pairs
                 // with expected "NAZWA". Destination then gets the expected spelling. Unmatched
                 // columns get "", which BudujMapingSQL skips.
-                if (aKolumnyWzorcowe.Contains(sKolumna, new LinqPowownywacz<string>(z => z.ToString().ToUpper().Trim())))
+                if (aKolumnyWzorcowe.Contains(sKolumna, new LinqPorownywacz<string>(z => z.ToString().ToUpper().Trim())))
                 {
                     // If two expected columns differ only in case or spaces, SingleOrDefault
                     // matches both and throws InvalidOperationException.
@@ -301,11 +301,11 @@ namespace Pomocne
     /// Equality comparer built from a projection: two items are equal when their projected values
     /// are Equals.
     /// </summary>
-    internal class LinqPowownywacz<T> : IEqualityComparer<T>
+    internal class LinqPorownywacz<T> : IEqualityComparer<T>
     {
         private Func<T, object> f;
 
-        public LinqPowownywacz(Func<T, object> porównanie)
+        public LinqPorownywacz(Func<T, object> porównanie)
         {
             f = porównanie;
         }
