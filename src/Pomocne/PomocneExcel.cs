@@ -86,16 +86,15 @@ namespace Pomocne
             DataSet ds = CzytajKolumnyExcel();
   
             DataTable dtPlikExcel = ds.Tables[0];
-            int i=0;
             foreach (DataColumn dtc in dtPlikExcel.Columns)
             {
-                string sKolumna = dtPlikExcel.Columns[i].ColumnName.ToString().Trim();
+                string sKolumna = dtc.ColumnName.Trim();
                 dtRow = dtTabelaMapingu.NewRow();
                 dtRow["Source"] = sKolumna;
                 // Matching ignores case and surrounding spaces, so sheet column "nazwa " pairs
                 // with expected "NAZWA". Destination then gets the expected spelling. Unmatched
                 // columns get "", which BudujMapingSQL skips.
-                if (aKolumnyWzorcowe.Contains(sKolumna, new LinqPorownywacz<string>(z => z.ToString().ToUpper().Trim())))
+                if (aKolumnyWzorcowe.Contains(sKolumna, new LinqPorownywacz<string>(z => z.ToUpper().Trim())))
                 {
                     // If two expected columns differ only in case or spaces, SingleOrDefault
                     // matches both and throws InvalidOperationException.
@@ -106,7 +105,6 @@ namespace Pomocne
                     dtRow["Destination"] = "";
                 }
                 dtTabelaMapingu.Rows.Add(dtRow);
-                i = i + 1;
             }
         }
 
