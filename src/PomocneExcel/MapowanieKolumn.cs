@@ -101,12 +101,10 @@ namespace PomocneExcel
             
             string sRadioWybrany;
             string sbr = "(brak)";         
-            sRadioWybrany =((GridCellElement) this.radGridViewKolumny.CurrentCell).Value.ToString();
+            sRadioWybrany = this.radGridViewKolumny.CurrentCell.Value.ToString();
             if ( e.Column.Name=="Destination") { 
                 lPozostaleKolumny.Remove(sRadioWybrany);
-                // The lambda ignores its character and "(brak)" is non-empty, so this equals
-                // lPozostaleKolumny.Contains(sbr).
-                bool exists = sbr.All(s => lPozostaleKolumny.Contains(sbr));
+                bool exists = lPozostaleKolumny.Contains(sbr);
                 if ( !exists ) {
                     lPozostaleKolumny.Insert(0, sbr); }
                 // The previous value returns to the choices unless it is unchanged, "n" or
@@ -130,14 +128,14 @@ namespace PomocneExcel
         private void radGridViewKolumny_CellBeginEdit(object sender, GridViewCellCancelEventArgs e)
         {
             string sbr = "(brak)";
-            bool exists = sbr.All(s => lPozostaleKolumny.Contains(sbr));
+            bool exists = lPozostaleKolumny.Contains(sbr);
             if (!exists)
             {
                 lPozostaleKolumny.Insert(0, sbr);
             }
             // Keeps the value from before the edit and adds it to the choices, so the current
             // selection stays available in the combo.
-            curcell = ((GridCellElement)this.radGridViewKolumny.CurrentCell).Value.ToString();
+            curcell = this.radGridViewKolumny.CurrentCell.Value.ToString();
             lPozostaleKolumny.Add(curcell);
         }
 
